@@ -1,0 +1,103 @@
+namespace AppFrameWork
+{
+    /// <summary>
+    /// Keys for settings and debug switches. Members take implicit values from 0 in declaration
+    /// order, so inserting or reordering shifts every later number; add keys at the end if these
+    /// values are ever stored as integers.
+    /// </summary>
+    public enum PropertyItem
+    {
+        /// <summary>
+        /// CS_LicenseList is 0, so an unset PropertyItem reads as this key.
+        /// </summary>
+        CS_LicenseList,
+        CS_C3IpAddress,
+        CS_C3PortNumber,
+        CS_TesterStatus,
+        CS_FirmwareVersion,
+        CS_SerialNumber,
+        CS_IPConfigType,
+        CS_IPAddressHistory,
+        RG_ReportSaveLocation,
+        RG_Manufacturer,
+        RG_Model_Number,
+        RG_Serial_Number,
+        RG_Test_Lab,
+        RG_Test_Engineer,
+        RG_Remarks,
+        RG_LabLocation,
+        RG_LabManager,
+        RG_Lab_PhNo,
+        RG_Lab_Email,
+        TC_QI_Configuration,
+        TC_MOI_Certification,
+        P_TemperatureValues,
+        C3_CalibrationData,
+        C3TesterStatus,
+        C3_CalibrationDueData,
+        SOURCETYPE,
+        LANE0_FILE,
+        CC_LINE_CHANNEL,
+        REPORT_DUT_MANUFACTURER,
+        REPORT_DUT_MODEL_NUM,
+        REPORT_DUT_SERIAL_NUM,
+        REPORT_TEST_LAB,
+        REPORT_TEST_ENGINEER,
+        REPORT_TEST_REMARKS,
+        UUT_TYPE,
+        PROP_NOISEFLOOR_SELECTION,
+        PROP_NOISEFLOOR_VALUE,
+        ETHERNET_BUFFER_SIZE,
+        DEBUG_LOG_READ_COMMAND,
+        DEBUG_LOG_WRITE_COMMAND,
+        DEBUG_LOG_RAW_LSADC_DATA,
+        DEBUG_LOG_READ_COMMAND_QIPACKETS,
+        COIL_Subsample,
+        RECTIFIED_Subsample,
+        DEBUG_LOG_RTDM_DATA_COIL,
+        DEBUG_LOG_RTDM_DATA_RECT,
+        IsValidCalibrationData,
+        DEBUG_RTDM_SELFDIAGNOSIS,
+        DEBUG_LOG_RTDM_DATA,
+        DEBUG_LOG_CC_LINE_DATA,
+        WRITE_TIME_DELAY,
+        READ_TIME_DELAY,
+        STREAM_BUFFER_SIZE,
+        DUT_SerialNumber,
+        CUSTOM_MODE_ENABLE,
+        ELoadandPPSVersion,
+        DEBUG_PLOT_DATA_TO_BROWSER,
+        DEBUG_SIGNALSTRENGTH_VALUE,
+        ENABLE_POPUP,
+        BPP_124,
+        Enable_Load_CC_Mode,
+        FOD_RPP_Disable,
+        FOD_RPP_Start,
+        FOD_RPP_Start_Positive_Negative,
+        FOD_RPP_Stop,
+        FOD_RPP_Stop_Positive_Negative,
+        Enable_CustomMode_Retry,
+        Enable_Masked_Packets,
+        Enable_Delta_P,
+        Enable_LoadinPTphase,
+        Skip_Validation,
+        InvalidTimeStampLogCompleteData,
+        Enable_LossTable,
+        Enable_Maximum_Power,
+        Enable_Guaranteed_Power,
+        Enable_AuthenticationMsg_Log,
+        Enable_Calibration_Assertions,
+        Enable_UnitTest_Data,
+        Disable_CalibrationPhase_Timeout,
+        Enable_AutoCoilDetect,
+        Enable_256CyclesFopAssertion,
+        Disable_DebugSWdispaly,
+        Eye_DataCapture_Size_InMB,
+        UnknownPacketToBeDisplayed,
+        /// <summary>
+        /// Last key; append new keys after it to keep existing numbers stable.
+        /// </summary>
+        ShowDMA3Control
+    }
+
+}

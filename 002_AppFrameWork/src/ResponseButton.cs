@@ -1,0 +1,18 @@
+namespace AppFrameWork
+{
+    /// <summary>
+    /// Values match System.Windows.Forms.DialogResult one for one, so a cast between the two keeps
+    /// the meaning.
+    /// </summary>
+    public enum ResponseButton 
+    {
+        None = 0,
+        OK = 1,
+        Cancel = 2,
+        Abort = 3,
+        Retry = 4,
+        Ignore = 5,
+        Yes = 6,
+        No = 7
+    }
+}
