@@ -1,4 +1,3 @@
-using Microsoft.Toolkit.Uwp.Notifications;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -11,7 +10,6 @@ using System.Runtime.Serialization.Json;
 using System.Web.UI;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using static AppFrameWork.Script_Parser;
 
 namespace AppFrameWork
 {

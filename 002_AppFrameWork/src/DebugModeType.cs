@@ -9,6 +9,8 @@ namespace AppFrameWork
         /// DEBUG is 0, so an unset mode reads as DEBUG.
         /// </summary>
         DEBUG,
-        STATUS
+        STATUS,
+        ERROR,
+        AndroidStdio
     }
 }

@@ -330,7 +330,7 @@ namespace AppFrameWork
                 m_DebugLogTimer.AutoReset = true;
 
                 // Create the application data directory if it does not exist
-                if (!Directory.Exists(AppDataFolder))
+                if (AppDataFolder != "" && !Directory.Exists(AppDataFolder))
                     Directory.CreateDirectory(AppDataFolder);
 
                 FW_Location = AppDataFolder + "Firmware_Files\\";
