@@ -4,75 +4,17 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using VseriesCalLibrary.Utils;
-using VseriesControllerLibrary;
+using VseriesControllerLibrary_V1;
 
-namespace VseriesCalLibrary
+namespace VseriesCalLibrary.Calib
 {
     /// <summary>
     /// Drives the controller's loopback validation in repeated iterations of 500 each and exposes
     /// the counters as strings. Every assignment raises its event, even when the value is
     /// unchanged.
     /// </summary>
-    public class LoopBackTesting
+    public partial class LoopBackTesting
     {
-        private bool _stop;
-        private bool _isStart;
-        private bool _isTestingStart;
-        private bool _isTestingstop;
-
-        public LoopBackTesting()
-        {
-        }
-
-        private string _transfersBytes;
-        public string TransfersBytes
-        {
-            get { return _transfersBytes; }
-            private set
-            {
-                _transfersBytes = value;
-                StatusEventHandler.OnTransfersBytesEventHandler(this);
-            }
-        }
-        private string _receivedBytes;
-        public string ReceivedBytes
-        {
-            get { return _receivedBytes; }
-            private set
-            {
-                _receivedBytes = value;
-                StatusEventHandler.OnReceivedBytesEventHandler(this);
-            }
-        }
-
-        private string _failedBytes;
-        public string FailedBytes
-        {
-            get { return _failedBytes; }
-            private set
-            {
-                _failedBytes = value;
-                StatusEventHandler.OnReceivedBytesEventHandler(this);
-            }
-        }
-
-        private string _transferSpeed;
-        public string TransferSpeed
-        {
-            get { return _transferSpeed; }
-            private set
-            {
-                _transferSpeed = value;
-                StatusEventHandler.OnTransferdSpeedEventHandler(this);
-            }
-        }
-        /// <summary>
-        /// These are compared against the averaged SpeedValue, which is shown in Mbps. A pass needs
-        /// a value strictly greater than the threshold.
-        /// </summary>
-        private readonly int SS_MIN_VALUE = 800;
-        private readonly int HS_MIN_VALUE = 190;
-
         /// <summary>
         /// Returns false only if a run is already active. Otherwise it runs until Stop() or a
         /// failed iteration, then returns true.
@@ -167,7 +109,7 @@ namespace VseriesCalLibrary
                     {
                         var avg = speedValue.Average();
                         returnValue.TransferSpeed = avg.ToString("#.####") + " Mbps";
-                        if ((int)LinkSpeed.HS == devicesList.Speed)
+                        if ((int)LinkSpeed.HighSpeed == devicesList.Speed)
                         {
                             //HS
                             if (avg > HS_MIN_VALUE)
@@ -179,7 +121,7 @@ namespace VseriesCalLibrary
                                 returnValue.Result = "Fail";
                             }
                         }
-                        else if ((int)LinkSpeed.SS == devicesList.Speed) //SS
+                        else if ((int)LinkSpeed.SuperSpeed == devicesList.Speed) //SS
                         {
                             if (avg > SS_MIN_VALUE)
                             {
@@ -222,15 +164,6 @@ namespace VseriesCalLibrary
             _isTestingStart = false;
             returnValue.ReturnValue = true;
             return returnValue;
-        }
-
-        public void Stop()
-        {
-            _stop = true;
-        }
-        public bool IsStarted()
-        {
-            return _isStart;
         }
     }
 }

@@ -12,6 +12,7 @@ namespace VseriesCalLibrary
     {
         //Serial Number of connected controller
         public static string SelectedControlerSlNum { get; set; }
+        public static string SelectedUSBSerialNumber_LoopBack { get; set; }
 
         public static bool IsDeviceConnected { get; set; } = false;
         public static bool IsDeviceSelected { get; set; } = false;

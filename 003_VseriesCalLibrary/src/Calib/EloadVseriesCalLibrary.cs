@@ -515,9 +515,9 @@ namespace VseriesCalLibrary.Calib
                         else if (eloadChannel == EloadChannels.VCONN)
                         {
                             if (actualCurrent > appliedCurrent)
-                                BrivatraVPdApiLib.Instance.VconnCurrentStepIncDec(ipAddress, StepIncDec.Dec, portID, VconnEload.Eload_1, CCline.CC1, VCONNModeConfig.Configure, eloadChannel);
+                                BrivatraVPdApiLib.Instance.VconnCurrentStepIncDec(ipAddress, StepIncDec.Dec, portID, VconnEload.Eload_1, CCline.Cc1, VCONNModeConfig.Configure, eloadChannel);
                             else if (actualCurrent < appliedCurrent)
-                                BrivatraVPdApiLib.Instance.VconnCurrentStepIncDec(ipAddress, StepIncDec.Inc, portID, VconnEload.Eload_1, CCline.CC1, VCONNModeConfig.Configure, eloadChannel);
+                                BrivatraVPdApiLib.Instance.VconnCurrentStepIncDec(ipAddress, StepIncDec.Inc, portID, VconnEload.Eload_1, CCline.Cc1, VCONNModeConfig.Configure, eloadChannel);
                         }
                         // The 1 s pause after each step lets the load settle before the next
                         // reading.
@@ -735,7 +735,7 @@ namespace VseriesCalLibrary.Calib
                         HelperModule.Sleep(1000);
 
                         //configure eload ADC voltage
-                        BrivatraVPdApiLib.Instance.ConfigADCVoltage(portID, ipAddress,channel, VbusEload.Eload_0, TypeCVbusEload.Eload_0, VconnEload.Eload_0, CCline.CC1, VBUSModeConfig.Configure, VCONNModeConfig.Configure);
+                        BrivatraVPdApiLib.Instance.ConfigADCVoltage(portID, ipAddress,channel, VbusEload.Eload_0, TypeCVbusEload.Eload_0, VconnEload.Eload_0, CCline.Cc1, VBUSModeConfig.Configure, VCONNModeConfig.Configure);
 
                         //get the voltage count
                         GetVoltageCount(channel);

@@ -8,7 +8,7 @@ using VseriesControllerLibrary_V1;
 
 namespace VseriesCalLibrary.Calib
 {
-    public class LoopBackTesting
+    public partial class LoopBackTesting
     {
         private bool _stop;
         private bool _isStart;

@@ -18,7 +18,7 @@ namespace VseriesCalLibrary.Calib
     /// current, loop-back, timed max load and primary checks. Results are collected as keyed CSV
     /// rows and status lines, which are written to a report at the end.
     /// </summary>
-    public class PDVerification
+    public partial class PDVerification
     {
         #region Variables
 

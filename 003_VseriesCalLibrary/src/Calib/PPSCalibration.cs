@@ -5,7 +5,7 @@ using VseriesControllerLibrary_V1;
 
 namespace VseriesCalLibrary.Calib
 {
-    public class PPSCalibration
+    public partial class PPSCalibration
     {
         private List<string> statusWriteFile;
         private Dictionary<Blocks, List<string>> dictoutputCalibData;

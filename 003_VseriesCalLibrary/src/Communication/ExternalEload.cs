@@ -5,11 +5,6 @@ using VseriesControllerLibrary_V1;
 
 namespace VseriesCalLibrary.Communication
 {
-    public enum EloadModeConfig
-    {
-        ConstantCurrent,
-        ConstantPower
-    }
     public static class ExternalEload
     {
         private static int DELAY = 100;

@@ -15,6 +15,17 @@ namespace VseriesCalLibrary.Utils
                 ProgressDataChanged(obj, EventArgs.Empty);
             }
         }
+
+        public static event EventHandler DataChanged;
+
+        public static void OnDataChanged(Object obj)
+        {
+            EventHandler handler = DataChanged;
+            if (handler != null)
+            {
+                DataChanged(obj, EventArgs.Empty);
+            }
+        }
         #endregion
 
         #region Billitrons ReadWrite
