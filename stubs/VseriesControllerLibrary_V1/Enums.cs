@@ -82,7 +82,7 @@ namespace VseriesControllerLibrary_V1
 
     public enum CableType { Passive = 0, Active = 1, Emarked = 2, NonEmarked = 3, SPECIAL_CABLE = 4 }
 
-    public enum VbusVconnSelection { VBUS = 0, VCONN = 1, Both = 2, AllVconn = 3 }
+    public enum VbusVconnSelection { VBUS = 0, VCONN = 1 }
 
     /// <summary>VDM responses; the values are the structured VDM command numbers.</summary>
     public enum RESPONSE_TYPE { RESPONSE_DISCOVER_IDENTITY = 1, RESPONSE_DISCOVER_SOFTWARE_VERSION = 2 }

@@ -42,6 +42,7 @@ namespace VseriesCalLibrary.Calib
             bool returnValue = false;
             try
             {
+                this.ipAddress = SystemDetails.SelectedControlerSlNum;
                 statusWriteFile = new List<string>();
                 PDStatusUpdate = "Tester details " + BrivatraVPdApiLib.Instance.Get_ControlCard_SerialNumber();
                 storeCSVFormate = new List<StoreCSVFormate>();
@@ -65,9 +66,9 @@ namespace VseriesCalLibrary.Calib
                         return false;
                     }
                     PDStatusUpdate = "Tester Card Details " + BrivatraVPdApiLib.Instance.Get_TesterCard_SerialNumber(item);
-                    if (vbusVconnSelection == VbusVconnSelection.Both)
+                    if (vbusVconnSelection == VbusVconnSelection.VBUS)
                         returnValue = VbusPDVerification(item, delayTemp);
-                    else if (vbusVconnSelection == VbusVconnSelection.AllVconn)
+                    else if (vbusVconnSelection == VbusVconnSelection.VCONN)
                         returnValue = VconnPDVerification(item, cableType, delayTemp);
 
                     // The first port that fails ends the loop. Later ports are not tested but
@@ -75,8 +76,7 @@ namespace VseriesCalLibrary.Calib
                     if (!returnValue)
                         break;
                 }
-                // No port list is passed, so only the text report is written and no CSV.
-                WriteToFile("", "");
+                WriteToFile("", "", portID);
             }
             catch (Exception ex)
             {
@@ -102,7 +102,7 @@ namespace VseriesCalLibrary.Calib
             string statusMain;
             try
             {
-                
+                this.ipAddress = SystemDetails.SelectedControlerSlNum;
                 statusWriteFile = new List<string>();
                 statusMain = BrivatraVPdApiLib.Instance.Get_ControlCard_SerialNumber();
                 PDStatusUpdate = "Tester details - \n" + statusMain;
@@ -239,6 +239,7 @@ namespace VseriesCalLibrary.Calib
         {
             try
             {
+                this.ipAddress = SystemDetails.SelectedControlerSlNum;
                 // Durations under one minute are refused before anything is sent to the hardware.
                 if (minutes < 1)
                 {
@@ -348,6 +349,7 @@ namespace VseriesCalLibrary.Calib
         {
             try
             {
+                this.ipAddress = SystemDetails.SelectedControlerSlNum;
                 statusWriteFile = new List<string>();
                 storeCSVFormate = new List<StoreCSVFormate>();
                 PDStatusUpdate = "Primary testing running";
@@ -356,6 +358,7 @@ namespace VseriesCalLibrary.Calib
                 Initialize(unitSerialNumber, softwareVersion, ledSerialNumber.ToString(), basePlaneRevision.ToString());
                 foreach (var item in portList)
                 {
+                    portID = item;
                     Add(item, "\n");
                     // The stop flag is checked between steps. Breaking out still writes the report
                     // for the ports done so far.
@@ -453,7 +456,7 @@ namespace VseriesCalLibrary.Calib
                         BrivatraVPdApiLib.Instance.Attach(port, SystemDetails.SelectedControlerSlNum);
                         PDStatusUpdate = "Attach";
                         HelperModule.Sleep(delayAPDO);
-                        VConn(port, (CCline)x, VbusVconnSelection.AllVconn, delay,cableType,minValue,maxValue);
+                        VConn(port, (CCline)x, VbusVconnSelection.VCONN, delay,cableType,minValue,maxValue);
                     }
                 }
                 else if (cableType == CableType.Active)
@@ -462,7 +465,7 @@ namespace VseriesCalLibrary.Calib
                     // tested.
                     BrivatraVPdApiLib.Instance.Attach(port, SystemDetails.SelectedControlerSlNum);
                     PDC_Status pDC_Status = BrivatraVPdApiLib.Instance.DecoderPDContractNegotationStatus(port, SystemDetails.SelectedControlerSlNum);
-                    VConn(port, pDC_Status.ActiveCcLine, VbusVconnSelection.AllVconn, delay, cableType, minValue, maxValue);
+                    VConn(port, pDC_Status.ActiveCcLine, VbusVconnSelection.VCONN, delay, cableType, minValue, maxValue);
                 }
                 PDStatusUpdate = "----------------------------------------------------------------\n";
                 return true;
@@ -636,6 +639,7 @@ namespace VseriesCalLibrary.Calib
                     {
                         isValueFound = true;
                         BrivatraVPdApiLib.Instance.SelectLoopBackController(deviceVidPid.USBSerialNumber);                     
+                        SystemDetails.SelectedUSBSerialNumber_LoopBack = deviceVidPid.USBSerialNumber;
                         // The controller is selected before the transfer so the test runs on this
                         // device.
                         LoopBackReturnStatus progress = loopBackTesting.Start(deviceVidPid, cableName);

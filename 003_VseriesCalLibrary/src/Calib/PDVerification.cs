@@ -129,8 +129,8 @@ namespace VseriesCalLibrary.Calib
                 string controlCardSerialNUmber = BrivatraVPdApiLib.Instance.Get_ControlCard_SerialNumber(ipAddress);
                 BrivatraVPdApiLib.Instance.Get_ControlCard_SerialNumber(out int ccSerialNUmber, out int proto, out int ppas, out int verSionNo, ipAddress);
                 AddStatusUpdate("Tester details - \n" + controlCardSerialNUmber, ipAddress);
-                Initialize(serialNumber, softwareVersion, ccSerialNUmber.ToString(), ppas.ToString());
                 storeCSVFormate = new List<StoreCSVFormate>();
+                Initialize(serialNumber, softwareVersion, ccSerialNUmber.ToString(), ppas.ToString());
                 // Key 0 rows are the header rows for the report.
                 Add(0, controlCardSerialNUmber);
 
@@ -382,7 +382,7 @@ namespace VseriesCalLibrary.Calib
         }
         /// <summary>
         /// The order is header, LED, firmware, PD contract in sink then source mode, then ping. The
-        /// stop flag is checked between steps, and the confirm flag is set on both success and
+        /// stop flag is checked between steps, and the confirm flag is set on success, stop and
         /// exception.
         /// </summary>
         public bool PrimaryTesting(ControllerDetails portID, string softwareVersion)
@@ -403,6 +403,7 @@ namespace VseriesCalLibrary.Calib
                 if (stopPrimaryTest)
                 {
                     AddStatusUpdate("Stopping the sequence", ipAddress);
+                    stopPrimaryTestConfirm = true;
                     return false;
                 }
 
@@ -415,6 +416,7 @@ namespace VseriesCalLibrary.Calib
                 if (stopPrimaryTest)
                 {
                     AddStatusUpdate("Stopping the sequence", ipAddress);
+                    stopPrimaryTestConfirm = true;
                     return false;
                 }
 
@@ -424,6 +426,7 @@ namespace VseriesCalLibrary.Calib
                 if (stopPrimaryTest)
                 {
                     AddStatusUpdate("Stopping the sequence", ipAddress);
+                    stopPrimaryTestConfirm = true;
                     return false;
                 }
 
@@ -432,6 +435,7 @@ namespace VseriesCalLibrary.Calib
                 if (stopPrimaryTest)
                 {
                     AddStatusUpdate("Stopping the sequence", ipAddress);
+                    stopPrimaryTestConfirm = true;
                     return false;
                 }
 
@@ -441,6 +445,7 @@ namespace VseriesCalLibrary.Calib
                 if (stopPrimaryTest)
                 {
                     AddStatusUpdate("Stopping the sequence", ipAddress);
+                    stopPrimaryTestConfirm = true;
                     return false;
                 }
 
@@ -464,8 +469,7 @@ namespace VseriesCalLibrary.Calib
             return true;
         }        
         /// <summary>
-        /// Blocks until PrimaryTesting confirms. It relies on a confirm being set by the test, not
-        /// by the stop branch itself.
+        /// Blocks until PrimaryTesting confirms, from its stop branches or when it ends.
         /// </summary>
         public bool StopPrimaryTesting()
         {
@@ -1032,13 +1036,13 @@ namespace VseriesCalLibrary.Calib
                 ipAddress = portID.IpAddress;
                 this.portID = portID.PortID;
                 var serialNumber = BrivatraVPdApiLib.Instance.GetSerialNumber(ipAddress);
+                statusWriteFile = new List<string>();
                 if (minutes < 1)
                 {
                     AddStatusUpdate("Assign time more than a minutes" , ipAddress);
                     return false;                    
                 }
 
-                statusWriteFile = new List<string>();
                 string TempValue = "";
                 // A stop already pending at entry skips the run but still powers down and writes a
                 // report.
@@ -1120,7 +1124,7 @@ namespace VseriesCalLibrary.Calib
                 // The default request and the eload-off are reached both after a normal run and
                 // when a stop was already pending at entry. In both cases the port is left
                 // unloaded.
-                BrivatraVPdApiLib.Instance.SetDefaultRequest(this.portID);
+                BrivatraVPdApiLib.Instance.SetDefaultRequest(this.portID, ipAddress);
                 BrivatraVPdApiLib.Instance.EloadOff(this.portID, ipAddress);
                 // This releases a StopMaxLoad caller that is spinning on the confirm flag.
                 stopMaxLoadConfirm = true;
@@ -1380,7 +1384,7 @@ namespace VseriesCalLibrary.Calib
         /// </summary>
         public bool CheckPDCStatus(PortID port , string ipAddress)
         {
-            PDO_Decoder.PDC_Status pdcStatus = BrivatraVPdApiLib.Instance.DecoderPDContractNegotationStatus(port , this.ipAddress);
+            PDO_Decoder.PDC_Status pdcStatus = BrivatraVPdApiLib.Instance.DecoderPDContractNegotationStatus(port , ipAddress);
             return pdcStatus.Pdcstatus == PDContractNegotation.PASS;
         }        
         /// <summary>
@@ -1627,7 +1631,7 @@ namespace VseriesCalLibrary.Calib
                     else
                     {
                         message += pdcStatus + ","+ BrivatraVPdApiLib.Instance.GetVBUSData(portID ,ipAddress) + ",";
-                        AddStatusUpdate(" pdcStatus.ToString()" , ipAddress);
+                        AddStatusUpdate($" {pdcStatus}" , ipAddress);
                     }
                 }
                 else
