@@ -102,28 +102,28 @@ namespace VseriesCal.Tests
         }
 
         [Fact]
-        public void BytesAndTimeAreTurnedIntoText()
+        public async System.Threading.Tasks.Task BytesAndTimeAreTurnedIntoText()
         {
             var host = NewHost("MP:TPR");
             var bytes = new List<byte> { 0x0A, 0xFF, 0x00 };
-            Assert.Equal("0A,FF,00,", host.ConvertBytesToString(bytes).Result);
+            Assert.Equal("0A,FF,00,", await host.ConvertBytesToString(bytes));
             Assert.Equal("00:00:12.345678", host.ConvertTicksToTimeFormat(123456789));
             Assert.True(DateTime.TryParseExact(host.GetCurrentDateAndTime(), "MM /dd/yyyy hh:mm:ss.fff tt", null, System.Globalization.DateTimeStyles.None, out _));
         }
 
         [Fact]
-        public void ConvertBytesToStringClampsPrintLengthAndKeepsOrderOverTenThousand()
+        public async System.Threading.Tasks.Task ConvertBytesToStringClampsPrintLengthAndKeepsOrderOverTenThousand()
         {
             var host = NewHost("C3:TPT");
             var bytes = new List<byte> { 1, 2, 3 };
-            Assert.Equal("01,", host.ConvertBytesToString(bytes, 1).Result);
-            Assert.Equal("01,02,03,", host.ConvertBytesToString(bytes, 0).Result);
-            Assert.Equal("01,02,03,", host.ConvertBytesToString(bytes, 99).Result);
+            Assert.Equal("01,", await host.ConvertBytesToString(bytes, 1));
+            Assert.Equal("01,02,03,", await host.ConvertBytesToString(bytes, 0));
+            Assert.Equal("01,02,03,", await host.ConvertBytesToString(bytes, 99));
             Assert.Equal(3, bytes.Count);
 
             var large = Enumerable.Range(0, 10003).Select(i => (byte)(i % 251)).ToList();
             string expected = string.Concat(large.Select(b => b.ToString("X2") + ","));
-            Assert.Equal(expected, host.ConvertBytesToString(large).Result);
+            Assert.Equal(expected, await host.ConvertBytesToString(large));
             Assert.Equal(10003, large.Count);
         }
     }
