@@ -42,6 +42,7 @@ namespace VseriesCalLibrary.Calib
         {
             bool returnValue = false;
             unitSerialNmmber = unitSerialNumber;
+            ipAddress = SystemDetails.SelectedControlerSlNum;
             statusWriteFile = new List<string>();
             try
             {

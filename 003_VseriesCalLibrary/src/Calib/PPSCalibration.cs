@@ -374,13 +374,13 @@ namespace VseriesCalLibrary.Calib
             return true;
         }
         /// <summary>
-        /// Every status line is also kept in statusWriteFile, and that list is written out with the
-        /// CSV.
+        /// Every status line also goes to EloadCalStatus, which keeps it in statusWriteFile (written
+        /// out with the CSV) and raises StatusEventHandler.DataChanged.
         /// </summary>
         private void AddStatus(string message, string ipAddress)
         {
             HelperModule.AddStatusUpdate(message, ipAddress, false, 1000);
-            statusWriteFile.Add(message);
+            EloadCalStatus = message;
         }
     }
 }
