@@ -95,10 +95,12 @@ namespace VseriesCalLibrary.Calib
                 while (true)
                 {
                     returnValue = BrivatraVPdApiLib.Instance.IterateLoopbackDataValidation(SystemDetails.SelectedUSBSerialNumber_LoopBack, 500);
+                    returnValue.CableName = cableName;
                     // A link-down result is returned as the controller reported it, without the
                     // "Failed" texts.
                     if (!returnValue.ReturnValue)//Link down therefore call directly return the value
                     {
+                        _isTestingStart = false;
                         return returnValue;
                     }
                     speedValue.Add(returnValue.SpeedValue);

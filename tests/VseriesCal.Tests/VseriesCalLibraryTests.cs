@@ -56,14 +56,16 @@ namespace VseriesCal.Tests
         public void OlderLoopBackStartJudgesTheUnitsValidationRuns()
         {
             BRIVATRADeviceList plug = Plug();
+            var loopBackTesting = new LoopBackTesting();
+            SystemDetails.SelectedUSBSerialNumber_LoopBack = "NO-SUCH-PLUG";
+            Assert.False(loopBackTesting.Start(plug, "C to C").ReturnValue);
+
             SystemDetails.SelectedUSBSerialNumber_LoopBack = plug.USBSerialNumber;
-            LoopBackReturnStatus status = new LoopBackTesting().Start(plug, "C to C");
+            LoopBackReturnStatus status = loopBackTesting.Start(plug, "C to C");
             Assert.True(status.ReturnValue);
             Assert.Equal("PASS", status.Result);
+            Assert.Equal("C to C", status.CableName);
             Assert.Equal(status.TransfersBytes, status.ReceivedBytes);
-
-            SystemDetails.SelectedUSBSerialNumber_LoopBack = "NO-SUCH-PLUG";
-            Assert.False(new LoopBackTesting().Start(plug, "C to C").ReturnValue);
         }
     }
 

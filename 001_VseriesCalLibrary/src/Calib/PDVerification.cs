@@ -643,6 +643,7 @@ namespace VseriesCalLibrary.Calib
                         // The controller is selected before the transfer so the test runs on this
                         // device.
                         LoopBackReturnStatus progress = loopBackTesting.Start(deviceVidPid, cableName);
+                        returnValue = progress.ReturnValue;
                         if (progress.ReturnValue)
                         {
                             PDStatusUpdate = $"{port} " + "\nTransfered bytes - " + progress.TransfersBytes + " \nReceived bytes - " + progress.ReceivedBytes +

@@ -1315,6 +1315,7 @@ namespace VseriesCalLibrary.Calib
                         BrivatraVPdApiLib.Instance.SelectLoopBackController(brivatraDeviceList.USBSerialNumber);
 
                         var loopBackResults = loopBackTesting.Start(brivatraDeviceList, cableName, brivatraDeviceList.USBSerialNumber);
+                        ret = loopBackResults.ReturnValue;
                         if (loopBackResults.ReturnValue)
                         {
                             AddStatusUpdate($"{portID}" + $"\nTransfered bytes - {loopBackResults.TransfersBytes} " +
