@@ -21,13 +21,12 @@ namespace AppFrameWork
         public static List<AppConfigurationItem> LossconfigurationFile;
         string m_ConfigFileLoc = "";
         public string ConfigFileLoc { get { return m_ConfigFileLoc; } }
-        static object m_writelock;
+        static object m_writelock = new object();
         public ConfigurationBag(string AppRoot)
         {
-            // Both statics are reset by every construction. All instances share one cache and one
+            // The cache is reset by every construction. All instances share one cache and one
             // lock, and a new instance drops values loaded through earlier ones.
             LossconfigurationFile = new List<AppConfigurationItem>();
-            m_writelock = new object();
             m_ConfigFileLoc = Path.Combine(AppRoot, "AppConfigurationFile.json");
         }
 

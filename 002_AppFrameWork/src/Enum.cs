@@ -119,7 +119,7 @@ namespace AppFrameWork
 		FOD_Status = 0x22,
 
 		[Description("ADC")]
-		[MessageLength(21.75)]
+		[MessageLength(27.25)]
 		Auxiliary_Data_Control = 0x25,
 
 		[Description("Proprietary(0x28)")]
@@ -271,7 +271,7 @@ namespace AppFrameWork
 		Proprietary_0x84 = 0x84,
 
 		[Description("Proprietary(0x86)")]
-		[MessageLength(60.75)]
+		[MessageLength(60.25)]
 		Proprietary_0x86 = 0x86,
 
 		/// <summary>

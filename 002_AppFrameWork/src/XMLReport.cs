@@ -209,6 +209,7 @@ namespace AppFrameWork
 				searchArray.push(inputElement.value.toLowerCase())
 				inputElement.parentNode.insertBefore(createFilterItem(inputElement.value), inputElement)
 				inputElement.value = """";
+				value = searchArray
 			}
 			if (searchArray.length && inputElement.value)
 				value = [...searchArray, inputElement.value.toLowerCase()]
@@ -234,7 +235,7 @@ namespace AppFrameWork
 			return item;
 		}
 		function removeArray(text) {
-			searchArray = searchArray.filter(data => data != text)
+			searchArray = searchArray.filter(data => data != text.toLowerCase())
 			searchDom(searchArray)
 		}
 </script>";
@@ -270,11 +271,11 @@ namespace AppFrameWork
 				// A null or empty path writes nothing and returns silently.
 				if (!String.IsNullOrEmpty(Filepath))
 				{
-					// An existing file is deleted first. Every failure here is only logged, so the
-					// caller gets no signal and the file may be absent or partly written.
+					// An existing file is deleted first. Every failure here is logged and thrown on to
+					// the caller, as the file may then be absent or partly written.
 					if (System.IO.File.Exists(Filepath)) System.IO.File.Delete(Filepath);
 					// BinaryFormatter needs every type in the object graph to be serializable, or
-					// Serialize throws, and that exception is only logged.
+					// Serialize throws.
 					System.Runtime.Serialization.IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
 					using (System.IO.Stream stream = new System.IO.FileStream(Filepath, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite))
 					{
@@ -283,7 +284,7 @@ namespace AppFrameWork
 					}
 				}
 			}
-			catch (System.Exception e) { FWAppObj.FWHost.WriteToDebugLogger(DebugModeType.DEBUG, System.Reflection.MethodBase.GetCurrentMethod().Name, e); }
+			catch (System.Exception e) { FWAppObj.FWHost.WriteToDebugLogger(DebugModeType.DEBUG, System.Reflection.MethodBase.GetCurrentMethod().Name, e); throw; }
 		}
 
 

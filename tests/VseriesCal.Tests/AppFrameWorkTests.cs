@@ -242,9 +242,9 @@ namespace VseriesCal.Tests
             JSONSerializer.SerializeInBin(new BinarySample(), file);
             using (var stream = File.OpenRead(file))
                 Assert.Equal("bin", ((BinarySample)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(stream)).Name);
-            // A type BinaryFormatter cannot write is only logged; the old file is gone.
+            // A type BinaryFormatter cannot write reaches the caller as an error; the old file is gone.
             long saved = new FileInfo(file).Length;
-            JSONSerializer.SerializeInBin(new SavedSample(), file);
+            Assert.Throws<SerializationException>(() => JSONSerializer.SerializeInBin(new SavedSample(), file));
             Assert.True(new FileInfo(file).Length < saved);
         }
     }
