@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using System.Windows;
 using VseriesControllerLibrary_V1;
@@ -32,6 +33,8 @@ namespace VseriesCalLibrary
         /// </summary>
         public static int Open(string ioAddress, DMMInstrument instrument = DMMInstrument.Keithley_6500)
         {
+            if (IsOpen)
+                Close();
             mBRIVATRAVisaIODM = new BRIVATRAVisaIO();
 
             try
@@ -70,13 +73,19 @@ namespace VseriesCalLibrary
                         MessageBoxResult Mesgresult = MessageBox.Show("Digital Multimeter not Connected. Check the connection or click ok to reconnect", "Important Query", MessageBoxButton.YesNo, MessageBoxImage.Question);
                         if (Mesgresult == MessageBoxResult.Yes)
                         {
-                            // A reconnect made in this loop returns before the *IDN? check, so the
-                            // instrument type stays as the caller passed it.
+                            // A reconnect made in this loop reads *IDN? and picks the instrument
+                            // type the same way as the first open.
                             count++;
                             m_Session = mBRIVATRAVisaIODM.Open(ioAddress, AccessMode.NO_LOCK, 10000);
                             if (m_Session == 0)
                             {
                                 IsOpen = true;
+                                dmmInstrument = instrument;
+                                IDN = GetIDN();
+                                if (IDN.Contains("scientiFic") || IDN.Contains("Keysight"))
+                                    dmmInstrument = DMMInstrument.Keysight_Truevolt_34460_90901;
+                                else if (IDN.Contains("KEITHLEY"))
+                                    dmmInstrument = DMMInstrument.Keithley_6500;
                                 return m_Session;
                             }
                         }
@@ -89,10 +98,15 @@ namespace VseriesCalLibrary
                         }
 
                     } while (count > 5 ? false : true);
-
+                    mBRIVATRAVisaIODM.Close();
                 }
             }
-            catch (Exception ex) { ex.ToString(); }
+            catch (Exception ex)
+            {
+                Close();
+                m_Session = -1;
+                HelperModule.Debug(MethodBase.GetCurrentMethod().Name, ex);
+            }
             return m_Session;
         }
 
@@ -100,6 +114,7 @@ namespace VseriesCalLibrary
         {
             try
             {
+                IsOpen = false;
                 return mBRIVATRAVisaIODM.Close();
             }
             catch (Exception ex)
@@ -171,7 +186,7 @@ namespace VseriesCalLibrary
 
                 if (retValue != "")
                 {
-                    double.TryParse(retValue, out value);
+                    double.TryParse(retValue, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     value = Math.Round(Math.Abs(value), 3);
                 }
             }
@@ -220,7 +235,7 @@ namespace VseriesCalLibrary
 
                 if (retValue != "")
                 {
-                    double.TryParse(retValue, out value);
+                    double.TryParse(retValue, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     // Absolute value rounded to 4 decimals, so -0.12346 A reads 0.1235. A failed
                     // or empty read gives 0.
                     value = Math.Round(Math.Abs(value), 4);
@@ -248,7 +263,7 @@ namespace VseriesCalLibrary
                     mBRIVATRAVisaIODM.WriteString("CONFigure:VOLTage:DC\n");
                     HelperModule.Sleep(delay);
                     //Sets the external trigger source.
-                    mBRIVATRAVisaIODM.WriteString("TRIG:SOUR:EXT\n");
+                    mBRIVATRAVisaIODM.WriteString("TRIG:SOUR EXT\n");
                     HelperModule.Sleep(delay);
 
                     mBRIVATRAVisaIODM.WriteString("INIT");
@@ -268,10 +283,10 @@ namespace VseriesCalLibrary
             bool result = false;
             try
             {
-                // Enum value read as millivolts, so a 20000 value sends "VOLT:RANG 20". Integer
-                // division drops fractions of a volt.
-                int voltageV = (int)voltageRange / 1000;
-                mBRIVATRAVisaIODM.WriteString(string.Format("VOLT:RANG {0}\n", voltageV));
+                // Enum value read as millivolts, so a 20000 value sends "VOLT:RANG 20" and 100 sends
+                // "VOLT:RANG 0.1".
+                double voltageV = (double)voltageRange / 1000;
+                mBRIVATRAVisaIODM.WriteString(string.Format(CultureInfo.InvariantCulture, "VOLT:RANG {0}\n", voltageV));
 
             }
             catch (Exception ex)
@@ -286,12 +301,12 @@ namespace VseriesCalLibrary
             bool result = false;
             try
             {
-                int currentA;
+                double currentA;
 
-                // Enum value read as microamps, so 3000000 sends "CURR:RANG 3". Ranges under 1 A
-                // become 0.
-                currentA = (int)currentRange / 1000000;
-                mBRIVATRAVisaIODM.WriteString(string.Format("CURR:RANG {0}\n", currentA));
+                // Enum value read as microamps, so 3000000 sends "CURR:RANG 3" and 100000 sends
+                // "CURR:RANG 0.1".
+                currentA = (double)currentRange / 1000000;
+                mBRIVATRAVisaIODM.WriteString(string.Format(CultureInfo.InvariantCulture, "CURR:RANG {0}\n", currentA));
                     
             }
             catch (Exception ex)
@@ -311,11 +326,11 @@ namespace VseriesCalLibrary
             {
                 if (function == Function.Voltage)
                 {
-                    mBRIVATRAVisaIODM.WriteString("FUNC \"VOLT: DC\"\n");
+                    mBRIVATRAVisaIODM.WriteString("FUNC \"VOLT:DC\"\n");
                 }
                 else if (function == Function.Current)
                 {
-                    mBRIVATRAVisaIODM.WriteString("FUNC \"CURR: DC\"\n");
+                    mBRIVATRAVisaIODM.WriteString("FUNC \"CURR:DC\"\n");
                 }
             }
             catch (Exception ex)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Threading;
 using VseriesControllerLibrary_V1;
 
@@ -44,6 +45,7 @@ namespace VseriesCalLibrary
 
         public static int Close()
         {
+            IsOpen = false;
             return mBRIVATRAVisaIOPS.Close();
         }
 
@@ -85,7 +87,7 @@ namespace VseriesCalLibrary
 
                 string result = mBRIVATRAVisaIOPS.ReadString();
                 double dresult;
-                double.TryParse(result, out dresult);
+                double.TryParse(result, NumberStyles.Float, CultureInfo.InvariantCulture, out dresult);
                 // An unreadable reply parses to 0. Sign is kept here, unlike the multimeter.
                 dresult = Math.Round(dresult, 3);
 
@@ -111,7 +113,7 @@ namespace VseriesCalLibrary
                 HelperModule.Sleep(TIME_OUT);
                 string result = mBRIVATRAVisaIOPS.ReadString();
                 double dresult;
-                double.TryParse(result, out dresult);
+                double.TryParse(result, NumberStyles.Float, CultureInfo.InvariantCulture, out dresult);
                 dresult = Math.Round(dresult, 3);
 
                 return dresult;
@@ -157,9 +159,7 @@ namespace VseriesCalLibrary
         public static bool SetVerifyVoltage(double voltage)
         {
             bool retVal = false;
-            // voltage.ToString() follows the current culture, so a decimal comma could reach the
-            // instrument.
-            int status = SetVoltage(voltage.ToString());
+            int status = SetVoltage(voltage.ToString(CultureInfo.InvariantCulture));
             if (status == 0)
                 retVal = VerifyVoltage(voltage);
             else

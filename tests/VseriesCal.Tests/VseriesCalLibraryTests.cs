@@ -189,9 +189,29 @@ namespace VseriesCal.Tests
         }
 
         [Fact]
+        public void SupplySendsAndReadsDotDecimalsUnderDecimalCommaCulture()
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                Assert.Equal(0, PowerSupply.Open(Supply));
+                Assert.True(PowerSupply.SetVerifyVoltage(5.5));
+                Assert.Equal(5.5, PowerSupply.MeasureVoltage());
+                Assert.Equal(0, PowerSupply.SetCurrentLimit("1.25"));
+                Assert.Equal(1.25, PowerSupply.MeasureCurrent());
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void ExternalLoadIsSetAndReadBack()
         {
             Assert.Equal(0, ExternalEload.Open(Load));
+            Assert.True(ExternalEload.ConfigEload(5, 1, 0));
             Assert.True(ExternalEload.SetCurrent(1.5, 0));
             Assert.Equal(1.5, ExternalEload.GetCurrent());
             Assert.True(ExternalEload.SetSlewRate(0.1));

@@ -136,7 +136,7 @@ namespace VseriesCalLibrary.Communication
                         string desc = item["Description"].ToString();
                         string deviceId = item["DeviceID"].ToString();
 
-                        if(!desc.Contains("Bluetooth"))
+                        if(!desc.Contains("Bluetooth") && !serialComports.ContainsKey(desc))
                             serialComports.Add(desc, deviceId);
                     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO.Ports;
 using System.Linq;
 using System.Management;
@@ -153,7 +154,7 @@ namespace VseriesCalLibrary.Communication
             {
                 WriteLine("VERSION");
                 returnData = ReadLine();
-                if (double.TryParse(returnData, out double version))
+                if (double.TryParse(returnData, NumberStyles.Float, CultureInfo.InvariantCulture, out double version))
                 {
                     Version = version;
                 }
@@ -191,7 +192,7 @@ namespace VseriesCalLibrary.Communication
                 }
             }
 
-            return portname;
+            return null;
         }
 
         private static bool DetectSerialPort()
@@ -200,24 +201,27 @@ namespace VseriesCalLibrary.Communication
 
             ManagementScope connectionScope = new ManagementScope();
             SelectQuery serialQuery = new SelectQuery("SELECT * FROM Win32_SerialPort");
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher(connectionScope, serialQuery);
-            try
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(connectionScope, serialQuery))
             {
-                foreach (ManagementObject item in searcher.Get())
+                try
                 {
-                    string desc = item["Description"].ToString();
-                    string deviceId = item["DeviceID"].ToString();
+                    foreach (ManagementObject item in searcher.Get())
+                    {
+                        string desc = item["Description"].ToString();
+                        string deviceId = item["DeviceID"].ToString();
 
-                    SerialComports.Add(desc, deviceId);
+                        if (!SerialComports.ContainsKey(desc))
+                            SerialComports.Add(desc, deviceId);
+                    }
+
+                    if (SerialComports.Count > 1)
+                        return true;
+
                 }
-
-                if (SerialComports.Count > 1)
-                    return true;
-
-            }
-            catch (ManagementException e1)
-            {
-                HelperModule.Debug("AutodetectArduinoPort :", e1);
+                catch (ManagementException e1)
+                {
+                    HelperModule.Debug("AutodetectArduinoPort :", e1);
+                }
             }
             return false;
         }

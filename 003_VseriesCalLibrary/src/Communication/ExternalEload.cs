@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using VseriesControllerLibrary_V1;
@@ -60,7 +61,7 @@ namespace VseriesCalLibrary.Communication
             {
                 mBRIVATRAVisaIOPS.WriteString("CONF:VOLT:RANG H\n");
                 HelperModule.Sleep(DELAY);
-                mBRIVATRAVisaIOPS.WriteString("CONF:VOLT:ON " + dVolt.ToString() + "\n");
+                mBRIVATRAVisaIOPS.WriteString("CONF:VOLT:ON " + dVolt.ToString(CultureInfo.InvariantCulture) + "\n");
                 HelperModule.Sleep(DELAY);
                 if (Modeconfig == EloadModeConfig.ConstantPower)
                 {
@@ -87,6 +88,7 @@ namespace VseriesCalLibrary.Communication
                 HelperModule.Sleep(DELAY);
                 mBRIVATRAVisaIOPS.WriteString("Current:Static:Fall 0.100\n");
                 HelperModule.Sleep(DELAY);
+                config_flag = true;
             }
             catch (Exception e1)
             {
@@ -128,7 +130,7 @@ namespace VseriesCalLibrary.Communication
 
                     HelperModule.Sleep(DELAY);
                     double val = double.NaN;
-                    if (double.TryParse(strVoltage.Trim(), out val))
+                    if (double.TryParse(strVoltage.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out val))
                     { }
                     else
                     {
@@ -158,7 +160,7 @@ namespace VseriesCalLibrary.Communication
                     string strCurrent = mBRIVATRAVisaIOPS.ReadString().Replace("\n", "");
                     if (strCurrent != "")
                     {
-                        double.TryParse(strCurrent, out fCurrent);
+                        double.TryParse(strCurrent, NumberStyles.Float, CultureInfo.InvariantCulture, out fCurrent);
                     }
                 }
             }
@@ -173,7 +175,7 @@ namespace VseriesCalLibrary.Communication
         {
             try
             {
-                mBRIVATRAVisaIOPS.WriteString(string.Format("CURRent: STATic:RISE {0}", value));
+                mBRIVATRAVisaIOPS.WriteString(string.Format(CultureInfo.InvariantCulture, "CURRent:STATic:RISE {0}", value));
                 return true;
             }
             catch (Exception e1)
@@ -187,9 +189,9 @@ namespace VseriesCalLibrary.Communication
         {
             try
             {
-                mBRIVATRAVisaIOPS.WriteString("CURRent: STATic:RISE ?");
+                mBRIVATRAVisaIOPS.WriteString("CURRent:STATic:RISE?");
                 string value = mBRIVATRAVisaIOPS.ReadString();
-                double.TryParse(value, out double val);
+                double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out double val);
                 return val;
             }
             catch (Exception e1)
@@ -205,11 +207,11 @@ namespace VseriesCalLibrary.Communication
             {
                 if (eloadInstrument == EloadInstrument.Chroma_63123A)
                 {
-                    mBRIVATRAVisaIOPS.WriteString("Current:Static:L1 " + dCh1Cur.ToString() + "\n");
+                    mBRIVATRAVisaIOPS.WriteString("Current:Static:L1 " + dCh1Cur.ToString(CultureInfo.InvariantCulture) + "\n");
                 }
                 else if (eloadInstrument == EloadInstrument.Keithley_2380)
                 {
-                    mBRIVATRAVisaIOPS.WriteString($"CURR {dCh1Cur}\n");
+                    mBRIVATRAVisaIOPS.WriteString(FormattableString.Invariant($"CURR {dCh1Cur}\n"));
                 }
                 HelperModule.Sleep(DELAY);
             }
@@ -228,9 +230,9 @@ namespace VseriesCalLibrary.Communication
             try
             {
                 HelperModule.Sleep(DELAY);
-                mBRIVATRAVisaIOPS.WriteString("POWer:Static:L1 " + dCh1Pwr.ToString() + "\n");
+                mBRIVATRAVisaIOPS.WriteString("POWer:Static:L1 " + dCh1Pwr.ToString(CultureInfo.InvariantCulture) + "\n");
                 HelperModule.Sleep(DELAY);
-                mBRIVATRAVisaIOPS.WriteString("POWer:Static:L2 " + dCh2Pwr.ToString() + "\n");
+                mBRIVATRAVisaIOPS.WriteString("POWer:Static:L2 " + dCh2Pwr.ToString(CultureInfo.InvariantCulture) + "\n");
                 HelperModule.Sleep(DELAY);
             }
             catch (Exception e1)
@@ -300,14 +302,14 @@ namespace VseriesCalLibrary.Communication
             {
                 if(eloadInstrument == EloadInstrument.Chroma_63123A)
                 {
-                    if (mBRIVATRAVisaIOPS.WriteString($"VOLT:CURR {value}\n") == 0)
+                    if (mBRIVATRAVisaIOPS.WriteString(FormattableString.Invariant($"VOLT:CURR {value}\n")) == 0)
                     {
                         result = true;
                     }
                 }
                 else if(eloadInstrument == EloadInstrument.Keithley_2380)
                 {
-                    if (mBRIVATRAVisaIOPS.WriteString($"CURR:PROT:LEV {value}") == 0)
+                    if (mBRIVATRAVisaIOPS.WriteString(FormattableString.Invariant($"CURR:PROT:LEV {value}")) == 0)
                     {
                         result = true;
                     }
@@ -331,7 +333,7 @@ namespace VseriesCalLibrary.Communication
                 if (mBRIVATRAVisaIOPS.WriteString("VOLTage:CURRent?\n") == 0)
                 {
                     var readValue = mBRIVATRAVisaIOPS.ReadString();
-                    result = Double.TryParse(readValue, out value);
+                    result = Double.TryParse(readValue, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                 }
                 HelperModule.Sleep(DELAY);
             }
