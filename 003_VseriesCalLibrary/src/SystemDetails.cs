@@ -112,9 +112,8 @@ namespace VseriesCalLibrary
                 if (!retValue)
                     return false;
 
-                // Set outside the dispatcher, so calling from a non-UI thread throws. The catch
-                // still returns true.
-                System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
+                // Runs on the UI dispatcher, so this is callable from worker threads.
+                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait));
             }
             catch(Exception ex)
             {

@@ -155,6 +155,11 @@ namespace VseriesCal.Tests
             Assert.True(file.Decrypt(crypt, ".txt", "PASSWORD"));
             Assert.Equal("Port1,5V,PASS\n", File.ReadAllText(Path.Combine(WorkFolder.Path, "report_Decoded.txt")));
             Assert.False(file.Encrypt(Path.Combine(WorkFolder.Path, "missing.txt"), "PASSWORD"));
+
+            string csv = Path.Combine(WorkFolder.Path, "calib.csv");
+            File.WriteAllText(csv, "Port2,9V,PASS\n");
+            Assert.True(file.Encrypt(csv, "PASSWORD"));
+            Assert.Equal("Port2,9V,PASS\n", File.ReadAllText(csv));
         }
     }
 
@@ -254,6 +259,18 @@ namespace VseriesCal.Tests
             Assert.True(StreamerData.IsDigit("40960"));
             Assert.False(StreamerData.IsDigit("12a"));
             Assert.False(StreamerData.IsDigit("-1"));
+        }
+
+        [Fact]
+        public void ReadingAfterTheStreamerThreadEndedReturns()
+        {
+            var streamer = new StreamerData();
+            streamer.StartEloadStreamer(false);
+            List<EloadStreamData> data = null;
+            var reader = new Thread(() => data = streamer.GetEoadData()) { IsBackground = true };
+            reader.Start();
+            Assert.True(reader.Join(5000));
+            Assert.Empty(data);
         }
     }
 

@@ -64,10 +64,13 @@ namespace VseriesCalLibrary.Calib
                         break;
                 }
             }
-            WriteToFile(textboxStatus);
+            bool isWritten = WriteToFile(textboxStatus);
 
             //Show user File Path
-            MessageBox.Show("File located at : \n" + finalPath);
+            if (isWritten)
+                MessageBox.Show("File located at : \n" + finalPath);
+            else
+                MessageBox.Show("Couldn't write file : \n" + finalPath);
             // Opens the root calibration folder, not the new run folder.
             Process.Start(PROD_OUTPUT_PATH);
         }
@@ -101,16 +104,20 @@ namespace VseriesCalLibrary.Calib
                         break;
                 }
             }
-            WriteToFile(statusWriteFile);
+            bool isWritten = WriteToFile(statusWriteFile);
 
             //Show user File Path
-            MessageBox.Show("File located at : \n" + finalPath);
+            if (isWritten)
+                MessageBox.Show("File located at : \n" + finalPath);
+            else
+                MessageBox.Show("Couldn't write file : \n" + finalPath);
             Process.Start(PROD_OUTPUT_PATH);
 
         }
 
-        private void WriteToFile(List<string> textboxStatus=null)
+        private bool WriteToFile(List<string> textboxStatus=null)
         {
+            bool result = true;
             //Write to the file
             try
             {
@@ -128,10 +135,10 @@ namespace VseriesCalLibrary.Calib
                 //Write Debug Messages to file
                 if (textboxStatus != null)
                 {
-                    // finalPath is switched to the .txt log so Encrypt acts on the status log, not
-                    // the CSV.
-                    finalPath = finalPath.Replace(".csv", ".txt");
-                    using (StreamWriter sw = File.AppendText(finalPath.Replace(".csv", ".txt")))
+                    // The status log takes the CSV path with .txt in place of .csv, so Encrypt acts
+                    // on the status log, not the CSV; finalPath stays the CSV shown to the user.
+                    string logPath = finalPath.Replace(".csv", ".txt");
+                    using (StreamWriter sw = File.AppendText(logPath))
                     {
                         foreach (string line in textboxStatus)
                             sw.WriteLine(line);
@@ -139,7 +146,7 @@ namespace VseriesCalLibrary.Calib
                     }
 
                     ResultFile resultFile = new ResultFile();
-                    resultFile.Encrypt(finalPath, "<ENCRYPTION_PASSWORD>");
+                    resultFile.Encrypt(logPath, "<ENCRYPTION_PASSWORD>");
                 }
                 else
                 {
@@ -148,8 +155,10 @@ namespace VseriesCalLibrary.Calib
             }
             catch (Exception ex)
             {
+                result = false;
                 HelperModule.Debug(System.Reflection.MethodInfo.GetCurrentMethod().Name, ex);
             }
+            return result;
         }
 
         /// <summary>

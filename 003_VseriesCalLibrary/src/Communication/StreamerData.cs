@@ -20,11 +20,12 @@ namespace VseriesCalLibrary.Communication
 
     public class StreamerData
     {
-        public bool StopRead { get; set; }
+        public bool StopRead { get { return stopRead; } set { stopRead = value; } }
         public List<EloadStreamData> EloadData { get; private set; }
 
         bool isStopEload = false;
-        bool isEloadStremerRun = false;
+        volatile bool isEloadStremerRun = false;
+        volatile bool stopRead = false;
 
         int count = 0;
 
@@ -89,7 +90,7 @@ namespace VseriesCalLibrary.Communication
             count = 0;
             do
             {
-            } while (StopRead == true);
+            } while (StopRead == true && isEloadStremerRun);
 
             return EloadData;
         }
@@ -151,7 +152,6 @@ namespace VseriesCalLibrary.Communication
 
                                 if (count >= 100)
                                     StopRead = false;
-                                count++;
                             }
                         }
                         else
@@ -195,6 +195,7 @@ namespace VseriesCalLibrary.Communication
             HelperModule.AddStatusUpdate("Streamer Started", "", false);
 
             isStopEload = false;
+            EloadData = new List<EloadStreamData>();
 
             HelperModule.AddStatusUpdate("", "", false);
 
@@ -207,7 +208,7 @@ namespace VseriesCalLibrary.Communication
                 {
                     for(int i=0; i < 500; i++)
                     {
-                        temp = ArdunioDue.ReadLine();
+                        temp += ArdunioDue.ReadLine() + "\n";
                         HelperModule.Sleep(2);
                     }
                     string[] streamerDatas = temp.Split('\n');
@@ -215,7 +216,7 @@ namespace VseriesCalLibrary.Communication
                     foreach (string temp1 in streamerDatas)
                     {
                         string check = temp1.Trim();
-                        if (IsDigit(check) && temp != "")
+                        if (IsDigit(check) && check != "")
                         {
                             int value = Convert.ToInt32(check);
                             int chNumber = (value & 0xF000) >> 12;

@@ -17,19 +17,19 @@ namespace VseriesCalLibrary.LibraryModules
             {
                 string[] splitName = inputFile.Split('.');
                 string outputFile = splitName[0] + ".g";
-                outputFile = inputFile.Replace(".txt", ".g");
+                outputFile = Path.ChangeExtension(inputFile, ".g");
                 UnicodeEncoding UE = new UnicodeEncoding();
                 byte[] key = UE.GetBytes(password);
                 string cryptFile = outputFile;
-                FileStream fsCrypt = new FileStream(cryptFile, FileMode.Create);
+                using FileStream fsCrypt = new FileStream(cryptFile, FileMode.Create);
 
                 RijndaelManaged RMCrypto = new RijndaelManaged();
 
-                CryptoStream cs = new CryptoStream(fsCrypt,
+                using CryptoStream cs = new CryptoStream(fsCrypt,
                     RMCrypto.CreateEncryptor(key, key),
                     CryptoStreamMode.Write);
 
-                FileStream fsIn = new FileStream(inputFile, FileMode.Open);
+                using FileStream fsIn = new FileStream(inputFile, FileMode.Open);
 
                 int data;
                 while ((data = fsIn.ReadByte()) != -1)
@@ -56,16 +56,16 @@ namespace VseriesCalLibrary.LibraryModules
                 byte[] key = UE.GetBytes(password);
 
                 string cryptFile = inputFile;
-                FileStream fsCrypt = new FileStream(cryptFile, FileMode.Open);
+                using FileStream fsCrypt = new FileStream(cryptFile, FileMode.Open);
 
                 RijndaelManaged RMCrypto = new RijndaelManaged();
 
-                CryptoStream cs = new CryptoStream(fsCrypt,
+                using CryptoStream cs = new CryptoStream(fsCrypt,
                     RMCrypto.CreateDecryptor(key, key),
                     CryptoStreamMode.Read);
 
                 string outputFile = inputFile.Replace(".g", "_Decoded" + outputFormat);
-                FileStream fsOut = new FileStream(outputFile, FileMode.Create);
+                using FileStream fsOut = new FileStream(outputFile, FileMode.Create);
 
                 int data;
                 while ((data = cs.ReadByte()) != -1)

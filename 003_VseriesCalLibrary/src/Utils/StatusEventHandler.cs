@@ -12,7 +12,7 @@ namespace VseriesCalLibrary.Utils
             EventHandler handler = ProgressDataChanged;
             if (handler != null)
             {
-                ProgressDataChanged(obj, EventArgs.Empty);
+                handler(obj, EventArgs.Empty);
             }
         }
 
@@ -23,7 +23,7 @@ namespace VseriesCalLibrary.Utils
             EventHandler handler = DataChanged;
             if (handler != null)
             {
-                DataChanged(obj, EventArgs.Empty);
+                handler(obj, EventArgs.Empty);
             }
         }
         #endregion
@@ -36,7 +36,7 @@ namespace VseriesCalLibrary.Utils
             EventHandler handler = TransfersBytesEventHandler;
             if (handler != null)
             {
-                TransfersBytesEventHandler(obj, EventArgs.Empty);
+                handler(obj, EventArgs.Empty);
             }
         }
 
@@ -47,7 +47,7 @@ namespace VseriesCalLibrary.Utils
             EventHandler handler = DataTransfered;
             if (handler != null)
             {
-                DataTransfered(obj, EventArgs.Empty);
+                handler(obj, EventArgs.Empty);
             }
         }
 
@@ -58,7 +58,7 @@ namespace VseriesCalLibrary.Utils
             EventHandler handler = ReceivedBytesEventHandler;
             if (handler != null)
             {
-                ReceivedBytesEventHandler(obj, EventArgs.Empty);
+                handler(obj, EventArgs.Empty);
             }
         }
 
@@ -69,7 +69,7 @@ namespace VseriesCalLibrary.Utils
             EventHandler handler = TransferdSpeedEventHandler;
             if (handler != null)
             {
-                TransferdSpeedEventHandler(obj, EventArgs.Empty);
+                handler(obj, EventArgs.Empty);
             }
         }
         #endregion
@@ -82,7 +82,7 @@ namespace VseriesCalLibrary.Utils
             EventHandler handler = StatusSpeedEventHandler;
             if (handler != null)
             {
-                StatusSpeedEventHandler(obj, EventArgs.Empty);
+                handler(obj, EventArgs.Empty);
             }
         }
         #endregion
