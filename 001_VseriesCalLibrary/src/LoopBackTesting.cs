@@ -66,6 +66,7 @@ namespace VseriesCalLibrary.Calib
                 _stop = false;
                 _isStart = false;
                 HelperModule.Debug("LoopBackTesting Start()", e);
+                Application.Current.Dispatcher.Invoke(() => Mouse.OverrideCursor = Cursors.Arrow);
             }
             _isStart = false;
             return true;
@@ -140,7 +141,7 @@ namespace VseriesCalLibrary.Calib
                         }
                         break;
                     }
-                    else if (_isTestingstop || returnValue.ReturnValue == false)
+                    else if (_stop || returnValue.ReturnValue == false)
                     {
                         if (returnValue.ReturnValue == false)
                         {
@@ -148,7 +149,7 @@ namespace VseriesCalLibrary.Calib
                             returnValue.ReceivedBytes = "Failed";
                             returnValue.TransferSpeed = "Failed";
                         }
-                        _isTestingstop = false;
+                        _stop = false;
                         break;
                     }
                 }
@@ -159,9 +160,10 @@ namespace VseriesCalLibrary.Calib
                 returnValue.ReceivedBytes = "Error";
                 returnValue.TransferSpeed = "Error";
                 returnValue.ReturnValue = false;
-                _isTestingstop = false;
+                _stop = false;
                 _isTestingStart = false;
                 HelperModule.Debug("LoopBackTesting Start()", e);
+                return returnValue;
             }
             _isTestingStart = false;
             returnValue.ReturnValue = true;

@@ -49,7 +49,24 @@ namespace VseriesCal.Tests
             LoopBackResults noPlug = new LoopBackTesting().Start(plug, "A to C", "NO-SUCH-PLUG");
             Assert.False(noPlug.ReturnValue);
             Assert.Equal("Fail", noPlug.Result);
-            Assert.Equal("Error", noPlug.TransferSpeed);
+            Assert.Equal("Failed", noPlug.TransferSpeed);
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task StopEndsARunningLoopBackTestBeforeItsVerdict()
+        {
+            BRIVATRADeviceList plug = Plug();
+            SystemDetails.SelectedUSBSerialNumber_LoopBack = plug.USBSerialNumber;
+            var loopBackTesting = new LoopBackTesting();
+            var run = System.Threading.Tasks.Task.Run(() => loopBackTesting.Start(plug, "C to C", plug.USBSerialNumber));
+            var olderRun = run.ContinueWith(_ => loopBackTesting.Start(plug, "C to C"));
+            while (!olderRun.IsCompleted)
+            {
+                loopBackTesting.Stop();
+                await System.Threading.Tasks.Task.Delay(100);
+            }
+            Assert.NotEqual("PASS", (await run).Result);
+            Assert.NotEqual("PASS", (await olderRun).Result);
         }
 
         [Fact]

@@ -171,7 +171,7 @@ namespace VseriesCalLibrary.Calib
 
 
                     // The average round-trip time is taken per pass, not as a total over the pass.
-                    long latencyTimeInTicks = (long)latencyList.Average();
+                    long latencyTimeInTicks = latencyList.Count > 0 ? (long)latencyList.Average() : 0;
 
                     // The counts are multiplied by 8 and shown in bits, not in bytes.
                     TransfersBytes = (transferedBytes.Count * 8).ToString() + " b";
@@ -322,7 +322,7 @@ namespace VseriesCalLibrary.Calib
                         else receivedBytesCount++;
                     }
 
-                    long latencyTimeInTicks = (long)latencyList.Average();
+                    long latencyTimeInTicks = latencyList.Count > 0 ? (long)latencyList.Average() : 0;
 
                     loopBackResults.TransfersBytes = (transferedBytes.Count * 8).ToString() + " b";
                     loopBackResults.ReceivedBytes = (receivedBytesCount * 8).ToString() + " b";
@@ -341,7 +341,7 @@ namespace VseriesCalLibrary.Calib
                         PassCnt++;
                         // PassCnt > 5 means the verdict comes after the sixth speed sample. The
                         // average is over all six samples.
-                        if (PassCnt > 5)
+                        if (PassCnt > 5 && writeStatus)
                         {
                             double avgSpeed = speedList.Average();
                             loopBackResults.TransferSpeed = avgSpeed.ToString("#.####") + " Mbps";
@@ -381,16 +381,18 @@ namespace VseriesCalLibrary.Calib
                     else
                         loopBackResults.TransferSpeed = "0 Mbps";
 
-                    if (_isTestingstop || !writeStatus)
+                    if (_stop || !writeStatus)
                     {
                         if (!writeStatus)
                         {
                             loopBackResults.TransfersBytes = "Failed";
                             loopBackResults.ReceivedBytes = "Failed";
                             loopBackResults.TransferSpeed = "Failed";
+                            _isTestingStart = false;
+                            return loopBackResults;
                         }
 
-                        _isTestingstop = false;
+                        _stop = false;
                         break;
                     }
 
@@ -403,7 +405,7 @@ namespace VseriesCalLibrary.Calib
                 loopBackResults.TransferSpeed = "Error";
                 loopBackResults.ReturnValue = false;
 
-                _isTestingstop = false;
+                _stop = false;
                 _isTestingStart = false;
                 HelperModule.Debug("LoopBackTesting Start()", ex);
                 return loopBackResults;
