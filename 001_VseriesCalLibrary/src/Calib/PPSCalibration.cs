@@ -36,11 +36,13 @@ namespace VseriesCalLibrary.Calib
         /// <summary>
         /// The meter and the load are opened once for all ports. NO_PORT and CUSTOM0 are skipped
         /// without a prompt. No skips only that port, while Cancel ends the whole run. Exceptions
-        /// are logged, not rethrown.
+        /// are logged, not rethrown. Returns true only when at least one port was calibrated and
+        /// every calibrated port finished.
         /// </summary>
         public bool Start(List<PPSChannels> eloadChannels, List<PortID> portList, string unitSerialNumber)
         {
             bool returnValue = false;
+            bool allCalibrated = true;
             unitSerialNmmber = unitSerialNumber;
             ipAddress = SystemDetails.SelectedControlerSlNum;
             statusWriteFile = new List<string>();
@@ -65,7 +67,10 @@ namespace VseriesCalLibrary.Calib
                         Mouse.OverrideCursor = Cursors.Arrow;
                         return false;
                     }
-                    Initiate(eloadChannels, port);
+                    // Each port's CSV gets only its own status lines.
+                    statusWriteFile = new List<string>();
+                    allCalibrated &= Initiate(eloadChannels, port);
+                    returnValue = allCalibrated;
                     Application.Current.Dispatcher.Invoke(() => Mouse.OverrideCursor = Cursors.Arrow);
                 }
             }

@@ -98,8 +98,8 @@ namespace VseriesCalLibrary.Calib
         /// <param name="ipAddress">Pic IP Address</param>
         public bool Start(List<EloadChannels> eloadChannels,string ipAddress)
         {
-            // Nothing in this method assigns result, so the return reflects none of the dialog
-            // choices or the calibration outcome.
+            // result is the calibration outcome from SubStart; No, Cancel and exceptions return
+            // false.
             var result = false;
             //added pic ip address to string
             this.ipAddress = ipAddress;
@@ -135,7 +135,7 @@ namespace VseriesCalLibrary.Calib
                     return false;
                 }
                 //start the calibration
-                SubStart(eloadChannels, PortID.PortOne);
+                result = SubStart(eloadChannels, PortID.PortOne);
                 // The cursor is reset only after SubStart returns, because every stage inside runs
                 // synchronously on this call.
                 Application.Current.Dispatcher.Invoke(new Action(() => Mouse.OverrideCursor = Cursors.Arrow));
@@ -213,8 +213,8 @@ namespace VseriesCalLibrary.Calib
         /// <param name="portID">Port of which test card is inserted</param>
         private bool Initiate(List<EloadChannels> eloadChannels, PortID portID)
         {
-            // This stays false, so the channel results are reported through the status log rather
-            // than the return value.
+            // This is true only when every channel ran and the final StopAction was reached; the
+            // slope results are reported through the status log.
             var result = false;
             //clear STOP flag
             this.IsStopped = false;
@@ -269,18 +269,21 @@ namespace VseriesCalLibrary.Calib
                     // is switched off but the card mode is not restored.
                     BrivatraVPdApiLib.Instance.EloadPorgramingMode(portID, Command.EXIT, ipAddress);
                 }
-
+                result = true;
             }
             catch (Exception ex)
             {
                 HelperModule.Debug("EloadVseriesCalLibrary -> Initiate: ", ex);
-                // On any exception the relay selector and the supply are driven off so the card is
-                // not left powered.
+                // On any exception the relay selector, the supply and the eload are driven off and
+                // the streamer is stopped, so the card is not left powered.
                 ArdunioUno.WriteLine("OFF");
                 //switch off
                 PowerSupply.SetVoltage("0");
                 // switch off the powersupply
                 PowerSupply.PowerSupplyONOFF(false);
+                //eload off
+                BrivatraVPdApiLib.Instance.EloadOff(portID, ipAddress);
+                mStreamerData.StopEload(5000);
             }
             return result;
         }
@@ -382,7 +385,7 @@ namespace VseriesCalLibrary.Calib
                                     }
                                     // The supply limit sits 0.4 A above the target so the eload
                                     // can reach it; for example, 2.0 A gives a 2.4 A limit.
-                                    PowerSupply.SetCurrentLimit((appliedCurrent + 0.4).ToString());
+                                    PowerSupply.SetCurrentLimit((appliedCurrent + 0.4).ToString(System.Globalization.CultureInfo.InvariantCulture));
                                     BrivatraVPdApiLib.Instance.SetVbusCurrent_Internal(ipAddress, appliedCurrent, portID, VbusEload.Eload_1, VBUSModeConfig.Configure, channel);
                                     AddStatusUpdate("Drawing eLoad Currnet", this.ipAddress);
                                     // The 3 s wait lets the load current settle before the supply
@@ -422,7 +425,7 @@ namespace VseriesCalLibrary.Calib
 
                                     // For VCONN the margin is 0.2 A; for example, 0.5 A gives a
                                     // 0.7 A limit.
-                                    PowerSupply.SetCurrentLimit((appliedCurrent + 0.2).ToString());
+                                    PowerSupply.SetCurrentLimit((appliedCurrent + 0.2).ToString(System.Globalization.CultureInfo.InvariantCulture));
                                     BrivatraVPdApiLib.Instance.SetVCONNCurrent_Internal(ipAddress, appliedCurrent, portID, VconnEload.Eload_1, CCline.VCONN, VCONNModeConfig.Configure, channel);
                                     AddStatusUpdate("Drawing eLoad Currnet", this.ipAddress);
                                     HelperModule.Sleep(3000);
@@ -533,6 +536,9 @@ namespace VseriesCalLibrary.Calib
             catch (Exception ex)
             {
                 HelperModule.Debug("MeasureAccurateCurrent : ", ex);
+                // A failed trim is handled as a stop, so the supply, eload and streamer are
+                // switched off and the CSV is written before the sweep is abandoned.
+                StopAction(portID, true);
                 return false;
             }
             return true;
@@ -652,8 +658,9 @@ namespace VseriesCalLibrary.Calib
                     // written, so the file is written with the hardware already idle.
                     mStreamerData.StopEload(5000);
 
-                    // The CSV is written every time a stop happens, whether forced at the end or
-                    // requested by the user, so an aborted run still leaves a partial file.
+                    // The CSV is written every time a stop happens, whether forced at the end, forced
+                    // by a failed sweep or requested by the user, so an aborted run still leaves a
+                    // partial file.
                     calibOutput.GenerateTestercardCSV(portID,unitSerialNmmber,statusWriteFile, dictoutputCalibData, TesterCardSysDetails.TCSerialNum, TesterCardSysDetails.TCBoardRevNum);
 
                     AddStatusUpdate("Calibration Finished", ipAddress);
@@ -710,8 +717,8 @@ namespace VseriesCalLibrary.Calib
                     BrivatraVPdApiLib.Instance.VCONNLoadSwitch(portID, VCONN_Load_Switch.POWER_SUPPLY, ipAddress);
                 }
 
-                // The exception handler below still returns true, so a failure in the sweep does
-                // not end the channel.
+                // The exception handler below stops the run and returns false, so a failure in
+                // the sweep ends the calibration.
                 for (appliedVoltage = initialValue; appliedVoltage <= endValue; appliedVoltage += incrementVal)
                 {
                     //stop action
@@ -752,6 +759,8 @@ namespace VseriesCalLibrary.Calib
             catch (Exception ex)
             {
                 HelperModule.Debug("RunVoltage :", ex);
+                StopAction(portID, true);
+                return false;
             }
 
             return true;

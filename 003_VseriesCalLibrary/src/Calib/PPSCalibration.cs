@@ -53,7 +53,7 @@ namespace VseriesCalLibrary.Calib
                     return false;
                 }
 
-                Initiate(eloadChannels, PortID.Port1);
+                returnvalue = Initiate(eloadChannels, PortID.Port1);
 
                 System.Windows.Application.Current.Dispatcher.Invoke(() => System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Arrow);
             }
@@ -149,14 +149,16 @@ namespace VseriesCalLibrary.Calib
 
                 // forceStop makes this one call run the shutdown and write the CSV even though
                 // Stop() was never called.
-                StopAction(portID, true);
+                returnvalue = StopAction(portID, true);
             }
             catch (Exception ex)
             {
                 HelperModule.Debug("PPSCalibration -> Initiate: ", ex);
-                // The relay is switched off here too, so an exception does not leave it in its
-                // ELOAD/VBUS state.
+                // VBUS is zeroed, the relay released and the external load switched off here too,
+                // so an exception does not leave the port powered in its ELOAD/VBUS state.
+                BrivatraVPdApiLib.Instance.PPS_Calibration_Set_VBUS_Voltage(0, PPSChannels.VBUS_VOLTAGE, ipAddress);
                 ArdunioUno.WriteLine("OFF");
+                ExternalEload.TurnOnOff(false);
             }
             return returnvalue;
         }
