@@ -76,6 +76,7 @@ namespace VseriesCalLibrary.Calib
                     if (!returnValue)
                         break;
                 }
+                stopVerificationConfirm = true;
                 WriteToFile("", "", portID);
             }
             catch (Exception ex)
@@ -141,6 +142,7 @@ namespace VseriesCalLibrary.Calib
                             break;
                     }
                 }
+                bool allPassesPassed = !isVBSUEn || returnValue;
                 if (isVCONNEn)
                 {
 
@@ -178,6 +180,7 @@ namespace VseriesCalLibrary.Calib
                         if (!returnValue)
                             break;
                     }
+                    allPassesPassed = allPassesPassed && returnValue;
                 }
                 if (isLoopBackEn &&!stopVerification)
                 {
@@ -219,9 +222,12 @@ namespace VseriesCalLibrary.Calib
                             PDStatusUpdate = "Tester Card Details" + statusMain;
                             Add(item, statusMain);
                         }
-                        returnValue = CheckLoopBack(item,0,cableName);
+                        if (boxResult != MessageBoxResult.Cancel)
+                            returnValue = CheckLoopBack(item,0,cableName);
+                        allPassesPassed = allPassesPassed && returnValue;
                     }                    
                 }
+                returnValue = returnValue && allPassesPassed;
                 // Set on the normal path too, so a Stop that arrives near the end is still
                 // released.
                 stopVerificationConfirm = true;
@@ -269,7 +275,10 @@ namespace VseriesCalLibrary.Calib
                     double current = 0;
 
                     if (!InitializeMaxLoad(portID, ref voltage, ref current))
+                    {
+                        stopMaxLoadConfirm = true;
                         return false;
+                    }
 
                     DateTime a = DateTime.Now;
                     DateTime readTime = DateTime.Now;
@@ -314,6 +323,7 @@ namespace VseriesCalLibrary.Calib
                         }
                         if (time.TotalMinutes > minutes || stopMaxLoad)
                             break;
+                        HelperModule.Sleep(10);
                     }
                 }
 
@@ -619,7 +629,7 @@ namespace VseriesCalLibrary.Calib
             {
                 PDStatusUpdate = $"Attach failed - {portID}";
             }
-            return new PDO();
+            return null;
         }
 
         private bool CheckLoopBack(PortID port, int count, string cableName)

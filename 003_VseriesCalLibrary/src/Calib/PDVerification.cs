@@ -26,12 +26,12 @@ namespace VseriesCalLibrary.Calib
         /// Each stop flag is paired with a confirm flag. The Stop method sets the stop flag and
         /// waits. The running test sets the confirm flag when it notices the stop or finishes.
         /// </summary>
-        private bool stopVerification = false;
-        private bool stopMaxLoad = false;
-        private bool stopPrimaryTest = false;
-        private bool stopVerificationConfirm = false;
-        private bool stopPrimaryTestConfirm = false;
-        private bool stopMaxLoadConfirm = false;
+        private volatile bool stopVerification = false;
+        private volatile bool stopMaxLoad = false;
+        private volatile bool stopPrimaryTest = false;
+        private volatile bool stopVerificationConfirm = false;
+        private volatile bool stopPrimaryTestConfirm = false;
+        private volatile bool stopMaxLoadConfirm = false;
         /// <summary>
         /// This is the CSV row being built for the current measurement. The verify helpers append
         /// to it, and Add writes it out.
@@ -81,6 +81,7 @@ namespace VseriesCalLibrary.Calib
                 if (!CheckPDCStatus(this.portID,ipAddress))
                 {
                     AddStatusUpdate(" No PD Contract", ipAddress);
+                    stopVerificationConfirm = true;
                     return false;
                 }
                 
@@ -99,6 +100,7 @@ namespace VseriesCalLibrary.Calib
 
                 if (vbusVconnSelection == VbusVconnSelection.VBUS) ret = VbusPDVerification(this.portID);
                 else if (vbusVconnSelection == VbusVconnSelection.VCONN) ret = VconnPDVerification(this.portID, cableType, ipAddress);
+                stopVerificationConfirm = true;
                 WriteToFile("", "", new List<PortID> { this.portID });
                
             } 
@@ -112,7 +114,7 @@ namespace VseriesCalLibrary.Calib
         }
         /// <summary>
         /// Runs the enabled sections in order: sink PDO, source PDO, VCONN and loop-back. The
-        /// return value is the result of the last section that ran. delay, minValue and maxValue
+        /// return value is true only when every section that ran passed. delay, minValue and maxValue
         /// are used only by the PDO waits and the VCONN sweep, with minValue and maxValue given in
         /// mA.
         /// </summary>
@@ -155,6 +157,7 @@ namespace VseriesCalLibrary.Calib
                     if (!CheckPDCStatus(this.portID, ipAddress))
                     {
                         AddStatusUpdate($"No PD Contract on {this.portID}",ipAddress);
+                        stopVerificationConfirm = true;
                         return false;
                     }
                     controlCardSerialNUmber = BrivatraVPdApiLib.Instance.Get_TesterCard_SerialNumber(this.portID, ipAddress);
@@ -200,6 +203,7 @@ namespace VseriesCalLibrary.Calib
                     if (!CheckPDCStatus(this.portID, ipAddress))
                     {
                         AddStatusUpdate($"No PD Contract on {this.portID}", ipAddress);
+                        stopVerificationConfirm = true;
                         return false;
                     }
 
@@ -210,6 +214,7 @@ namespace VseriesCalLibrary.Calib
                         if (!CheckPDCStatus(this.portID, secondIpAddress))
                         {
                             AddStatusUpdate($"No PD Contract on {this.portID}", secondIpAddress);
+                            stopVerificationConfirm = true;
                             return false;
                         }
                     }
@@ -217,7 +222,7 @@ namespace VseriesCalLibrary.Calib
                     controlCardSerialNUmber  = BrivatraVPdApiLib.Instance.Get_TesterCard_SerialNumber(this.portID, ipAddress);
                     AddStatusUpdate("Tester Card Details" + controlCardSerialNUmber, ipAddress);
                     Add(this.portID, controlCardSerialNUmber);
-                    ret = VbusPDVerificationSource(this.portID, secondIpAddress, delay);
+                    ret = VbusPDVerificationSource(this.portID, secondIpAddress, delay) && (ret || !isVBSUEn);
                 }
                 #endregion
 
@@ -245,6 +250,7 @@ namespace VseriesCalLibrary.Calib
 
                     if (!CheckPDCStatus(this.portID, ipAddress)) {
                         AddStatusUpdate("No PD Contract", ipAddress);
+                        stopVerificationConfirm = true;
                         return false;
                     }
 
@@ -257,7 +263,7 @@ namespace VseriesCalLibrary.Calib
                         Add(this.portID, controlCardSerialNUmber);
                     }
 
-                    ret = VconnPDVerification(this.portID, cableType,ipAddress , delay, minValue, maxValue);
+                    ret = VconnPDVerification(this.portID, cableType,ipAddress , delay, minValue, maxValue) && (ret || !(isVBSUEn || isVBUS_SRC_en));
                 }
                 #endregion
 
@@ -308,7 +314,7 @@ namespace VseriesCalLibrary.Calib
                         Add(this.portID, controlCardSerialNUmber);
                     }
                     
-                    ret = CheckLoopBack(this.portID,cableName);
+                    if (message != MessageBoxResult.Cancel) ret = CheckLoopBack(this.portID,cableName) && (ret || !(isVBSUEn || isVBUS_SRC_en || isVCONNEn));
                 }
                 #endregion
 
@@ -342,6 +348,7 @@ namespace VseriesCalLibrary.Calib
                     stopVerification = false;
                     break;
                 }
+                HelperModule.Sleep(10);
             }
             return true;
         }
@@ -353,12 +360,11 @@ namespace VseriesCalLibrary.Calib
         {
             if (runSink)
             {
-                RunMaxLoad(portID, minutes,true ,"");
+                return RunMaxLoad(portID, minutes,true ,"");
             }
             else {
-                RunMaxLoad(portID, minutes, false, secondIpAddress);
+                return RunMaxLoad(portID, minutes, false, secondIpAddress);
             }            
-            return true;
 
         }
         /// <summary>
@@ -377,6 +383,7 @@ namespace VseriesCalLibrary.Calib
                     stopMaxLoad = false;
                     break;
                 }
+                HelperModule.Sleep(10);
             }
             return true;
         }
@@ -484,6 +491,7 @@ namespace VseriesCalLibrary.Calib
                     stopPrimaryTest = false;
                     break;
                 }
+                HelperModule.Sleep(10);
             }
             return true;
 
@@ -1011,19 +1019,18 @@ namespace VseriesCalLibrary.Calib
             CurrentVerify(port, appliedCurrent, currentInMilliAmp, vbusVconnSelection, ipAddress);
         }
         /// <summary>
-        /// Always returns true, whatever the sink or source setup returned.
+        /// Returns what the sink or source setup returned.
         /// </summary>
         private bool InitializeMaxLoad(ControllerDetails portID, ref double voltage, ref double current, bool isSink ,string secondIpaddress)
         {
             if (isSink)
             {
-                InitializeMaxLoadSink(portID, ref voltage, ref current);
+                return InitializeMaxLoadSink(portID, ref voltage, ref current);
             }
             else
             {
-                InitializeMaxLoadSource(portID, secondIpaddress, ref voltage, ref current);
+                return InitializeMaxLoadSource(portID, secondIpaddress, ref voltage, ref current);
             }
-            return true;
         }
         /// <summary>
         /// Refuses runs shorter than one minute. It then sets up the contract and load, samples
@@ -1061,7 +1068,11 @@ namespace VseriesCalLibrary.Calib
                     double voltage = 0;
                     double current = 0;
 
-                    if (!InitializeMaxLoad(portID, ref voltage, ref current, isSink, secondIpaddress)) return false;
+                    if (!InitializeMaxLoad(portID, ref voltage, ref current, isSink, secondIpaddress))
+                    {
+                        stopMaxLoadConfirm = true;
+                        return false;
+                    }
 
                     DateTime startTime = DateTime.Now;
                     TimeSpan ts;
@@ -1119,6 +1130,7 @@ namespace VseriesCalLibrary.Calib
                         // stop request or the end of the time end the run without waiting for the
                         // next 10 s sample.
                         if (ts.TotalMinutes > minutes || stopMaxLoad) break;
+                        HelperModule.Sleep(10);
                     }
                 }
                 // The default request and the eload-off are reached both after a normal run and
@@ -1126,6 +1138,7 @@ namespace VseriesCalLibrary.Calib
                 // unloaded.
                 BrivatraVPdApiLib.Instance.SetDefaultRequest(this.portID, ipAddress);
                 BrivatraVPdApiLib.Instance.EloadOff(this.portID, ipAddress);
+                if (!isSink) BrivatraVPdApiLib.Instance.EloadOff(this.portID, secondIpaddress);
                 // This releases a StopMaxLoad caller that is spinning on the confirm flag.
                 stopMaxLoadConfirm = true;
                 var isSinkTest = "Sink_LoadTest";
@@ -1283,9 +1296,8 @@ namespace VseriesCalLibrary.Calib
             {
                 AddStatusUpdate("Attach failed", ipAddress);
             }
-            // Callers test the result for null, so this fallback object is treated as a usable PDO
-            // by them.
-            return new PDO();
+            // Callers test the result for null.
+            return null;
         }
         #endregion
 
@@ -1689,7 +1701,7 @@ namespace VseriesCalLibrary.Calib
                 var path = Path.Combine(directory, fileName);
                 using (StreamWriter outputFile = new StreamWriter(path))
                 {
-                    if (storeCSVFormate != null || storeCSVFormate.Count > 0)
+                    if (storeCSVFormate != null && storeCSVFormate.Count > 0)
                     {
                         // Rows are written grouped by PortID, in the order the enum declares its
                         // values. Within one port, rows keep the order in which they were added,
