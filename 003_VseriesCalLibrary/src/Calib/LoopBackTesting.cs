@@ -13,7 +13,6 @@ namespace VseriesCalLibrary.Calib
         private bool _stop;
         private bool _isStart;
         private bool _isTestingStart;
-        private bool _isTestingstop;
 
         private string _transfersBytes;
         private string _receivedBytes;

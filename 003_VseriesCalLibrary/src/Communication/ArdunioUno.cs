@@ -168,7 +168,6 @@ namespace VseriesCalLibrary.Communication
 
         private static string AutodetectArduinoPort()
         {
-            string portname = "";
             ManagementScope connectionScope = new ManagementScope();
             SelectQuery serialQuery = new SelectQuery("SELECT * FROM Win32_SerialPort");
             using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(connectionScope, serialQuery))
@@ -182,8 +181,6 @@ namespace VseriesCalLibrary.Communication
 
                         if (desc.Contains("Arduino Uno"))
                             return deviceId;
-
-                        portname += "\"" + deviceId + "\",";
                     }
                 }
                 catch (ManagementException e1)
